@@ -33,8 +33,8 @@ namespace Emotions
 			// Only one of the two frames is shown at a time; DoFly swaps them every tick to
 			// animate the wings.
 			firefly2.Visibility = Visibility.Collapsed;
-			// The hover band is measured from the Canvas.Top held at construction, so a FireFly
-			// placed later still hovers from the value read here.
+			// The hover band starts from the Canvas.Top held at construction and moves to where
+			// each flight ends.
 			_starthoverposy = this.PosY;
 			this.LayoutRoot.RenderTransform = _rotatetransform;
 			this.SetValue(Canvas.ZIndexProperty, 1000);
@@ -84,7 +84,7 @@ namespace Emotions
 		}
 
 		/// <summary>
-		/// Call once per frame; the hover, tilt and glow steps run on every call, flying or not.
+		/// Call once per frame; the tilt and glow steps run on every call, the hover only while not flying.
 		/// </summary>
 		public void DoFly()
 		{
@@ -100,13 +100,14 @@ namespace Emotions
 				firefly1.Visibility = Visibility.Visible;
 			}
 
-			// up and down
+			// up and down, only while not flying: a flight starts inside the band, where the
+			// hover would push the firefly off its line and past its destination
 
 			if (PosY > _starthoverposy + 10 || PosY < _starthoverposy)
 			{
 				_hoveraddvalue *= -1;
 			}
-			PosY += _hoveraddvalue;
+			if (!IsFlyingToLocation) PosY += _hoveraddvalue;
 
 			// Tilt swings to about plus or minus 2 degrees in steps of 0.5.
 			if (Math.Abs(_rotatetransform.Angle) >= 2)
@@ -149,6 +150,7 @@ namespace Emotions
 					if (Math.Abs(Utils.GetDistance(new Point(PosX, PosY), _destpoint)) <= 5)
 					{
 						IsFlyingToLocation = false;
+						_starthoverposy = PosY;
 						// FlyToComplete has no null check, so a handler must be attached whenever
 						// raisecompleteevent is true.
 						if (_raisecompleteevent) FlyToComplete();

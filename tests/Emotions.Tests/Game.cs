@@ -37,10 +37,29 @@ namespace Emotions.Tests
 
         public void RunUntil(Func<bool> done, int most = 1500)
         {
-            for (int i = 0; i < most && !done(); i++) Plugin.Frame();
+            int frames = 0;
+            do Plugin.Frame(); while (!done() && ++frames < most);
             Assert.True(done(), "not reached in " + most + " frames");
         }
 
         public void Click(Card card) => Plugin.Click(card.PosX + 109, card.PosY + 87);
+
+        /// <summary>The card's line in the plug-in's screen text.</summary>
+        public string LineOf(Card card) =>
+            Plugin.Screen().Split('\n').Single(l => l.StartsWith("Card ") && l.Contains(" at " + card.PosX + "," + card.PosY));
+
+        /// <summary>Clicks the card of the word until a bingo, returning the emotions asked on the way.</summary>
+        public List<Word.enEmotion> PlayToBingo()
+        {
+            var asked = new List<Word.enEmotion>();
+            while (true)
+            {
+                RunUntil(() => Settled || Word.Emotion == Word.enEmotion.bingo);
+                if (Word.Emotion == Word.enEmotion.bingo) return asked;
+                asked.Add(Word.Emotion);
+                Click(CardOf(Word.Emotion));
+                RunUntil(() => CardOf(asked.Last()).IsFlipped);
+            }
+        }
     }
 }
