@@ -519,9 +519,8 @@ namespace Emotions
             if (dropback.Visibility == Visibility.Collapsed) return;
 
             int direction = 1;
-            // TimeSpan.Seconds is only the seconds part, from 0 to 59, not the total time elapsed.
-            // The direction flips for seconds 8 to 59 of each minute.
-            if (((DateTime.Now - ((DateTime)lblfullscreen.Tag)).Seconds) >= 8)
+            // The direction flips once 8 seconds in all have passed since the banner came.
+            if (((DateTime.Now - ((DateTime)lblfullscreen.Tag)).TotalSeconds) >= 8)
                 direction *= -1;
 
             if ((dropback.PosY < -5 || direction < 0) && dropback.PosY > -100)

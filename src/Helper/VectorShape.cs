@@ -150,14 +150,18 @@ namespace Helper
 		public void setWidth(int value)
 		{
 			_width = value;
-			// Only the ellipse is resized, so these setters throw for shapes that have no ellipse.
-			_vectorellipse.Width = value;
+			// Sizes whichever part the template has, as the StrokeThickness setter does.
+			if (_vectorellipse != null) _vectorellipse.Width = value;
+			if (_vectorpath != null) _vectorpath.Width = value;
+			if (_vectorrectangle != null) _vectorrectangle.Width = value;
 		}
 
 		public void setHeight(int value)
 		{
 			_height = value;
-			_vectorellipse.Height = value;
+			if (_vectorellipse != null) _vectorellipse.Height = value;
+			if (_vectorpath != null) _vectorpath.Height = value;
+			if (_vectorrectangle != null) _vectorrectangle.Height = value;
 		}
 
 		public int GetWidth()
