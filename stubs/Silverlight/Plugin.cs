@@ -158,7 +158,7 @@ namespace Silverlight
                 Control control => new[] { control.TemplateRoot },
                 _ => Enumerable.Empty<UIElement>(),
             };
-            foreach (UIElement child in children.ToList())
+            foreach (UIElement child in children)
                 foreach (UIElement below in Tree(child)) yield return below;
         }
     }
