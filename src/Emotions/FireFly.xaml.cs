@@ -33,9 +33,9 @@ namespace Emotions
 			// Only one of the two frames is shown at a time; DoFly swaps them every tick to
 			// animate the wings.
 			firefly2.Visibility = Visibility.Collapsed;
-			// The hover band starts from the Canvas.Top held at construction and moves to where
-			// each flight ends.
-			_starthoverposy = this.PosY;
+			// The hover band starts from the Canvas.Top held at the first tick, so a FireFly placed
+			// after construction hovers where it was put, and moves to where each flight ends.
+			_starthoverposy = double.NaN;
 			this.LayoutRoot.RenderTransform = _rotatetransform;
 			this.SetValue(Canvas.ZIndexProperty, 1000);
         }
@@ -103,6 +103,7 @@ namespace Emotions
 			// up and down, only while not flying: a flight starts inside the band, where the
 			// hover would push the firefly off its line and past its destination
 
+			if (double.IsNaN(_starthoverposy)) _starthoverposy = PosY;
 			if (PosY > _starthoverposy + 10 || PosY < _starthoverposy)
 			{
 				_hoveraddvalue *= -1;

@@ -66,6 +66,13 @@ namespace Emotions.Tests
             // Back where it flew to, the firefly hovers up and down.
             var heights = Enumerable.Range(0, 30).Select(_ => { game.Run(1); return game.FireFly.PosY; }).ToList();
             Assert.InRange(heights.Max() - heights.Min(), 5, 12);
+
+            // So does one placed below the top after it was made.
+            var placed = new FireFly();
+            game.Canvas.Children.Add(placed);
+            placed.PosY = 300;
+            heights = Enumerable.Range(0, 30).Select(_ => { placed.DoFly(); return placed.PosY; }).ToList();
+            Assert.InRange(heights.Max() - heights.Min(), 5, 12);
         }
 
         [Fact]
