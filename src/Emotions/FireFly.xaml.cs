@@ -56,9 +56,7 @@ namespace Emotions
 		public static double DegreesToRadians(double degrees)
 		{
 			// The same as degrees * PI / 180; for example 90 gives PI / 2.
-			var result = degrees / 360 * 2 * Math.PI;
-
-			return result;
+			return degrees / 360 * 2 * Math.PI;
 		}
 
 		public double MoveAngle

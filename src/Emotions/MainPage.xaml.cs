@@ -76,9 +76,8 @@ namespace Emotions
         {
             emotionsdrawn.Clear();
             emotionsdrawn = new List<Word.enEmotion>();
-            foreach (Card card in cards)
+            foreach (Card c in cards)
             {
-                Card c = card;
                 MyCanvas.Children.Remove(c);
             }
             cards.Clear();
@@ -106,9 +105,8 @@ namespace Emotions
             // face.
             List<int> imagenumbers = Utils.DistinctRandomNumbers(9, 1, 9);
             int pos = 0;
-            foreach (Card card in cards)
+            foreach (Card c in cards)
             {
-                Card c = card;
                 c.CardOpacity = 0;
                 c.SetImage(imagenumbers[pos], true);
                 c.FlipPauseTickCount = 60;
@@ -296,18 +294,16 @@ namespace Emotions
 
 
             AnimatedFF.DoFly();
-            foreach (Card card in cards)
+            foreach (Card c in cards)
             {
-                Card c = card;
                 if (c.IsFlipping) c.DoFlip(10);
                 if (c.IsShaking) c.DoShake();
                 if (c.IsFadingIn) c.DoFadeIn();
                 if (c.IsFadingOut) c.DoFadeOut();
             }
 
-            foreach (Card card in cards)
+            foreach (Card c in cards)
             {
-                Card c = card;
                 if (!c.GoodToGo)
                 {
                     return; //wait until all cards are ok

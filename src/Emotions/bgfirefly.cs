@@ -40,8 +40,7 @@ namespace Emotions
 
         public static double DegreesToRadians(double degrees)
         {
-            double radians = (degrees / 360.0) * 2.0 * Math.PI;
-            return radians;
+            return (degrees / 360.0) * 2.0 * Math.PI;
         }
 
         public double MoveAngle
@@ -56,14 +55,12 @@ namespace Emotions
 
         public double getSpeedX()
         {
-            double sp = SpeedX * Math.Cos(_moveangle_radians);
-            return sp;
+            return SpeedX * Math.Cos(_moveangle_radians);
         }
 
         public double getSpeedY()
         {
-            double sp = SpeedY * Math.Sin(_moveangle_radians);
-            return sp;
+            return SpeedY * Math.Sin(_moveangle_radians);
         }
 
         private void SetNewDest(Point location)
