@@ -48,7 +48,7 @@ namespace Emotions
             get { return _moveangle_degrees; }
             set
             {
-                _moveangle_radians = (double)DegreesToRadians(value);
+                _moveangle_radians = DegreesToRadians(value);
                 _moveangle_degrees = value;
             }
         }
@@ -69,9 +69,9 @@ namespace Emotions
             // top-left corner, lands on the point.
             _destpoint = new Point(location.X - GetWidth() / 2, location.Y - GetHeight() / 2);
             _startpoint = new Point(PosX, PosY);
-            // Atan2 returns radians; the constant converts them to degrees because MoveAngle
+            // Atan2 returns radians; 180 / PI converts them to degrees because MoveAngle
             // converts back to radians internally.
-            MoveAngle = 57.29577951308232 * Math.Atan2(_destpoint.Y - _startpoint.Y, _destpoint.X - _startpoint.X);
+            MoveAngle = (180 / Math.PI) * Math.Atan2(_destpoint.Y - _startpoint.Y, _destpoint.X - _startpoint.X);
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace Helper
 
         public void Rotate(int angle)
         {
-            _rotateTransform.Angle = (double)angle;
+            _rotateTransform.Angle = angle;
             _rotateTransform.Transform(new Point(_width, _height));
         }
 

@@ -198,8 +198,8 @@ namespace Helper
 			_vectorpathtransform = (RotateTransform)GetTemplateChild("VectorPathTransform");
 			// A circle template has no rotate transform, so Rotate and ResetRotate do nothing for
 			// it.
-			if (_vectorpathtransform != null) _vectorpathtransform.CenterX = (double)(_width/2);
-			if (_vectorpathtransform != null) _vectorpathtransform.CenterY = (double)(_height / 2);
+			if (_vectorpathtransform != null) _vectorpathtransform.CenterX = _width/2;
+			if (_vectorpathtransform != null) _vectorpathtransform.CenterY = _height / 2;
 		}
 
 		public int zIndex
